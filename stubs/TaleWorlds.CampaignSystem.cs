@@ -112,7 +112,7 @@ namespace TaleWorlds.CampaignSystem
 
         public GameModels Models { get; } = new GameModels();
 
-        public double ElapsedDays { get; private set; }
+        internal double ElapsedDays { get; private set; }
 
         public void WaitDays(double days)
         {

@@ -20,12 +20,11 @@ namespace SmallTalk.Tests
 
         protected ConversationManager Conversation => Campaign.Current.ConversationManager;
 
-        protected World Start(params string[] lines)
+        protected void Start(params string[] lines)
         {
             Program.StartCampaign();
             InformationManager.Notifications.Clear();
             World = World.Load(lines);
-            return World;
         }
 
         protected Hero HeroOf(string id)
