@@ -96,9 +96,12 @@ namespace SmallTalk.Tests
         [Fact]
         public void ObservationScoresCalculatingAndInsight()
         {
-            // calculating 2 + insight (0 / 2 + 1 - 2) + (2 - distance 0) + tier 1 = 4
-            AssertOption("Aldric player male 0 0 0 0 0 2 5 5 400 0 no no no vlandia", "Ilse ilse female 20 0 0 0 0 2 5 5 0 0 no no no vlandia",
-                "(Observation)", 24, "Interesting, I've never thought much about it.");
+            // calculating 0 + insight (intelligence 3 / 2 - 1, less 1 below 4) + (2 - distance 0) + tier 1 = 2
+            AssertOption("Aldric player male 0 0 0 0 0 0 3 5 400 0 no no no vlandia", "Ilse ilse female 20 0 0 0 0 0 5 5 0 0 no no no vlandia",
+                "(Observation)", 22, "Interesting, I've never thought much about it.");
+            // calculating 2 + insight (intelligence 10 / 2 + 1) + (2 - distance 0) + tier 1 = 11
+            AssertOption("Aldric player male 0 0 0 0 0 2 10 5 400 0 no no no vlandia", "Ilse ilse female 20 0 0 0 0 2 5 5 0 0 no no no vlandia",
+                "(Observation)", 31, "Facinating! I might lose sleep thinking about it now.");
         }
 
         [Fact]

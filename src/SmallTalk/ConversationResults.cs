@@ -269,9 +269,7 @@ namespace SmallTalk
             else
                 relTier = 0;
             int insight;
-            // Integer division runs before the multiply, so any intelligence below 10 yields 0 and
-            // 10 yields 300; the value moves in steps of 300.
-            int intelligenceCount = player.GetAttributeValue(DefaultCharacterAttributes.Intelligence) / 10 * 300;
+            int intelligenceCount = player.GetAttributeValue(DefaultCharacterAttributes.Intelligence);
             int calculated = player.GetTraitLevel(DefaultTraits.Calculating);
             // Calculating outside -2..2 falls through to an insight of 0.
             if (calculated == 2)
@@ -286,8 +284,8 @@ namespace SmallTalk
                 insight = (intelligenceCount / 2) - 3;
             else
                 insight = 0;
-            // Both penalties apply when the value is 2 or less, giving -2 in total; with the steps
-            // of 300 that only happens when intelligence is below 10.
+            // Both penalties apply when intelligence is 2 or less, giving -2 in total; at 3 only the
+            // first applies.
             if (intelligenceCount < 4)
                 insight -= 1;
             if (intelligenceCount <= 2)

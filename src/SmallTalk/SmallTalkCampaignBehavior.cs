@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.Core;
 using TaleWorlds.Localization;
@@ -37,6 +38,8 @@ namespace SmallTalk
         }
 
         BrawlHandler brawlHandlerInstance = new BrawlHandler();
+
+        private HashSet<string> addedResponses = new HashSet<string>();
 
 
         /// <summary>
@@ -187,10 +190,9 @@ namespace SmallTalk
               delegate
               {
 
-                  // Whatever GetFreshDialog returns here is what gets displayed. The logged value
-                  // comes from a separate call and may differ from the text shown.
+                  // Whatever GetFreshDialog returns here is what gets displayed and logged.
                   string tempString = DialogVariety.GetFreshDialog("compliment");
-                  LetsLog.WriteToLog("reply is using = " + DialogVariety.GetFreshDialog("compliment"));
+                  LetsLog.WriteToLog("reply is using = " + tempString);
 
                   // The variable must be set inside the condition, because the line text is
                   // resolved only after the condition returns true.
@@ -212,10 +214,9 @@ namespace SmallTalk
               delegate
               {
 
-                  // Same pattern as the compliment line: the displayed text comes from the first
-                  // call.
+                  // Same pattern as the compliment line.
                   string tempString = DialogVariety.GetFreshDialog("insult");
-                  LetsLog.WriteToLog("reply is using = " + DialogVariety.GetFreshDialog("insult"));
+                  LetsLog.WriteToLog("reply is using = " + tempString);
 
                   MBTextManager.SetTextVariable("SMALL_TALK_INSULT", tempString);
                   return true;
@@ -237,7 +238,7 @@ namespace SmallTalk
                   // Story, boast and jest all lead to the shared SmallTalkEntertain token, so they
                   // share one set of replies.
                   string tempString = DialogVariety.GetFreshDialog("story");
-                  LetsLog.WriteToLog("reply is using = " + DialogVariety.GetFreshDialog("story"));
+                  LetsLog.WriteToLog("reply is using = " + tempString);
 
                   MBTextManager.SetTextVariable("SMALL_TALK_STORY", tempString);
                   return true;
@@ -260,7 +261,7 @@ namespace SmallTalk
                   if (ConversationUtils.SmallTalkAllowed())
                   {
                       string tempString = DialogVariety.GetFreshDialog("flirt");
-                      LetsLog.WriteToLog("reply is using = " + DialogVariety.GetFreshDialog("flirt"));
+                      LetsLog.WriteToLog("reply is using = " + tempString);
 
                       MBTextManager.SetTextVariable("SMALL_TALK_FLIRT", tempString);
                       return true;
@@ -285,7 +286,7 @@ namespace SmallTalk
                   // Observation has its own output token, so its replies come from
                   // GetObserveResponse.
                   string tempString = DialogVariety.GetFreshDialog("observe");
-                  LetsLog.WriteToLog("reply is using = " + DialogVariety.GetFreshDialog("observe"));
+                  LetsLog.WriteToLog("reply is using = " + tempString);
 
                   MBTextManager.SetTextVariable("SMALL_TALK_OBSERVE", tempString);
                   return true;
@@ -306,7 +307,7 @@ namespace SmallTalk
 
                   // Boast shares the SmallTalkEntertain replies.
                   string tempString = DialogVariety.GetFreshDialog("boast");
-                  LetsLog.WriteToLog("reply is using = " + DialogVariety.GetFreshDialog("boast"));
+                  LetsLog.WriteToLog("reply is using = " + tempString);
 
                   MBTextManager.SetTextVariable("SMALL_TALK_BOAST", tempString);
                   return true;
@@ -327,7 +328,7 @@ namespace SmallTalk
 
                   // Jest shares the SmallTalkEntertain replies.
                   string tempString = DialogVariety.GetFreshDialog("jest");
-                  LetsLog.WriteToLog("reply is using = " + DialogVariety.GetFreshDialog("jest"));
+                  LetsLog.WriteToLog("reply is using = " + tempString);
 
                   MBTextManager.SetTextVariable("SMALL_TALK_JEST", tempString);
                   return true;
@@ -339,12 +340,14 @@ namespace SmallTalk
 
 
         /// <summary>
-        /// Runs as a player line's consequence. It adds an NPC reply line under the given token,
-        /// and each call adds another line. The relationChange argument is not read; the reply
-        /// reads LastRelationChange when its condition is evaluated.
+        /// Runs as a player line's consequence. The first call for a token adds an NPC reply line
+        /// under it; later calls reuse that line. The relationChange argument is not read; the
+        /// reply reads LastRelationChange when its condition is evaluated.
         /// </summary>
         public void HandleResult(int relationChange, string npcResponse)
         {
+            if (!addedResponses.Add(npcResponse))
+                return;
             // The token decides which response table is used. Any token not matched below falls
             // back to the entertain table.
             if (npcResponse == "SmallTalkEntertain")
