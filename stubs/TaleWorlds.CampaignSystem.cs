@@ -402,25 +402,3 @@ namespace TaleWorlds.CampaignSystem.Settlements.Locations
         public LocationCharacter LocationCharacter { get; }
     }
 }
-
-// The module names these namespaces in using directives and calls nothing from them.
-namespace TaleWorlds.CampaignSystem.Extensions
-{
-    public static class UnusedExtensions
-    {
-    }
-}
-
-namespace TaleWorlds.CampaignSystem.MapEvents
-{
-    public class MapEvent
-    {
-    }
-}
-
-namespace Helpers
-{
-    public static class UnusedHelper
-    {
-    }
-}

@@ -80,8 +80,4 @@ namespace TaleWorlds.Core
     {
         public static readonly PropertyObject Charm = new PropertyObject();
     }
-
-    public class ItemObject
-    {
-    }
 }

@@ -1,12 +1,8 @@
 using System;
-using System.Linq;
 using TaleWorlds.Core;
-using TaleWorlds.Localization;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.Actions;
 using TaleWorlds.CampaignSystem.CharacterDevelopment;
-using TaleWorlds.CampaignSystem.Extensions;
-using static TaleWorlds.Core.ItemObject;
 
 namespace SmallTalk
 {

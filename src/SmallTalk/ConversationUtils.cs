@@ -1,10 +1,5 @@
 using System.Collections.Generic;
 using TaleWorlds.CampaignSystem;
-using TaleWorlds.Core;
-using TaleWorlds.CampaignSystem.Actions;
-using Helpers;
-using static TaleWorlds.Core.ItemObject;
-using TaleWorlds.CampaignSystem.MapEvents;
 
 
 namespace SmallTalk

@@ -1,6 +1,4 @@
 using System;
-using static System.Collections.Specialized.BitVector32;
-using static TaleWorlds.Core.ItemObject;
 
 namespace SmallTalk
 {
