@@ -23,25 +23,24 @@ namespace SmallTalk
         public int ToldStory(Hero player, Hero recipient)
         {
             int relation = player.GetRelation(recipient);
-            // Attribute values are cast to int before subtracting so the absolute gap is whole
-            // points, e.g. 7 and 3 give 4.
-            int intDifference = Math.Abs((int)player.GetAttributeValue(DefaultCharacterAttributes.Intelligence) - (int)recipient.GetAttributeValue(DefaultCharacterAttributes.Intelligence));
+            // The absolute gap in intelligence, e.g. 7 and 3 give 4.
+            int intelligenceDifference = Math.Abs(player.GetAttributeValue(DefaultCharacterAttributes.Intelligence) - recipient.GetAttributeValue(DefaultCharacterAttributes.Intelligence));
             int otherScreening = 0;
             // Closer intelligence earns a larger bonus, from +2 for a gap under 2 down to -2 for a
             // gap of 8 or more; Valor difference is added on every band.
-            if (intDifference < 2)
+            if (intelligenceDifference < 2)
             {
                 otherScreening = 2 + player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor);
             }
-            else if (intDifference < 4)
+            else if (intelligenceDifference < 4)
             {
                 otherScreening = 1 + player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor);
             }
-            else if (intDifference < 6)
+            else if (intelligenceDifference < 6)
             {
                 otherScreening = player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor);
             }
-            else if (intDifference < 8)
+            else if (intelligenceDifference < 8)
             {
                 otherScreening = -1 + player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor);
             }
@@ -79,9 +78,9 @@ namespace SmallTalk
         public int Jested(Hero player, Hero recipient)
         {
             int relation = player.GetRelation(recipient);
-            // Named similarity but it is a total distance: the sum of absolute gaps over five
-            // traits, so higher means less alike and it is never negative.
-            int traitSimilarities = Math.Abs(player.GetTraitLevel(DefaultTraits.Mercy) - recipient.GetTraitLevel(DefaultTraits.Mercy)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Generosity) - recipient.GetTraitLevel(DefaultTraits.Generosity)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Honor) - recipient.GetTraitLevel(DefaultTraits.Honor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Calculating) - recipient.GetTraitLevel(DefaultTraits.Calculating));
+            // The sum of absolute gaps over five traits, so higher means less alike and it is never
+            // negative.
+            int traitDistance = Math.Abs(player.GetTraitLevel(DefaultTraits.Mercy) - recipient.GetTraitLevel(DefaultTraits.Mercy)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Generosity) - recipient.GetTraitLevel(DefaultTraits.Generosity)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Honor) - recipient.GetTraitLevel(DefaultTraits.Honor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Calculating) - recipient.GetTraitLevel(DefaultTraits.Calculating));
             int charmEff = player.GetSkillValue(DefaultSkills.Charm);
             int relTier;
             if (relation < 10)
@@ -132,7 +131,7 @@ namespace SmallTalk
             }
             // Trait distance is added here rather than subtracted, e.g. cunning 1, distance 4 and
             // relTier -1 give 2 + 5 - 1 = 6.
-            int traitsRelation = (cunning * 2) + (1 + traitSimilarities) + relTier;
+            int traitsRelation = (cunning * 2) + (1 + traitDistance) + relTier;
 
             int relToApply = GetCharmModifier(traitsRelation, charmEff);
             ChangeRelationAction.ApplyRelationChangeBetweenHeroes(player, recipient, relToApply, true);
@@ -251,7 +250,7 @@ namespace SmallTalk
         public int Observed(Hero player, Hero recipient)
         {
             int relation = player.GetRelation(recipient);
-            int traitSimilarities = Math.Abs(player.GetTraitLevel(DefaultTraits.Mercy) - recipient.GetTraitLevel(DefaultTraits.Mercy)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Generosity) - recipient.GetTraitLevel(DefaultTraits.Generosity)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Honor) - recipient.GetTraitLevel(DefaultTraits.Honor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Calculating) - recipient.GetTraitLevel(DefaultTraits.Calculating));
+            int traitDistance = Math.Abs(player.GetTraitLevel(DefaultTraits.Mercy) - recipient.GetTraitLevel(DefaultTraits.Mercy)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Generosity) - recipient.GetTraitLevel(DefaultTraits.Generosity)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Honor) - recipient.GetTraitLevel(DefaultTraits.Honor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Calculating) - recipient.GetTraitLevel(DefaultTraits.Calculating));
             int charmEff = player.GetSkillValue(DefaultSkills.Charm);
             int relTier;
             if (relation < 10)
@@ -288,7 +287,7 @@ namespace SmallTalk
                 insight -= 1;
             // Calculating is counted twice, once directly and once through insight, and trait
             // distance is subtracted from a base of 2.
-            int traitsRelation = calculated + insight + ((-traitSimilarities) + 2) + relTier;
+            int traitsRelation = calculated + insight + ((-traitDistance) + 2) + relTier;
 
             int relToApply = GetCharmModifier(traitsRelation, charmEff);
             ChangeRelationAction.ApplyRelationChangeBetweenHeroes(player, recipient, relToApply, true);
@@ -304,7 +303,7 @@ namespace SmallTalk
         public int Complimented(Hero player, Hero recipient)
         {
             int relation = player.GetRelation(recipient);
-            int traitSimilarities = Math.Abs(player.GetTraitLevel(DefaultTraits.Mercy) - recipient.GetTraitLevel(DefaultTraits.Mercy)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Generosity) - recipient.GetTraitLevel(DefaultTraits.Generosity)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Honor) - recipient.GetTraitLevel(DefaultTraits.Honor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Calculating) - recipient.GetTraitLevel(DefaultTraits.Calculating));
+            int traitDistance = Math.Abs(player.GetTraitLevel(DefaultTraits.Mercy) - recipient.GetTraitLevel(DefaultTraits.Mercy)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Generosity) - recipient.GetTraitLevel(DefaultTraits.Generosity)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Honor) - recipient.GetTraitLevel(DefaultTraits.Honor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Valor) - recipient.GetTraitLevel(DefaultTraits.Valor)) + Math.Abs(player.GetTraitLevel(DefaultTraits.Calculating) - recipient.GetTraitLevel(DefaultTraits.Calculating));
             int charmEff = player.GetSkillValue(DefaultSkills.Charm);
             int relTier;
             if (relation < 10)
@@ -319,7 +318,7 @@ namespace SmallTalk
                 relTier = 0;
             // Doubled Honor plus a base of 5 minus trait distance, so five matching traits give
             // the full +5.
-            int traitsRelation = (player.GetTraitLevel(DefaultTraits.Honor) * 2) + ((5 - traitSimilarities)) + relTier;
+            int traitsRelation = (player.GetTraitLevel(DefaultTraits.Honor) * 2) + ((5 - traitDistance)) + relTier;
 
             int relToApply = GetCharmModifier(traitsRelation, charmEff);
             ChangeRelationAction.ApplyRelationChangeBetweenHeroes(player, recipient, relToApply, true);
