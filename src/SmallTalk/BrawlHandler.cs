@@ -25,7 +25,7 @@ namespace SmallTalk
                 return TaleWorlds.Core.AgentState.Unconscious;
             }
         }
-        public void StartBrawl(TaleWorlds.CampaignSystem.Hero player, TaleWorlds.CampaignSystem.Hero recipient)
+        public void StartBrawl(Hero player, Hero recipient)
         {
             ChangeRelationAction.ApplyRelationChangeBetweenHeroes(player, recipient, -20, true);
             // Read before the fight starts and passed on to the crime handling.
@@ -33,14 +33,14 @@ namespace SmallTalk
             string recipientId = recipient.StringId;
             // Caps the followers detached below. With no companions in the party, no follow
             // behavior is removed.
-            int companionsCount = Hero.MainHero.CompanionsInParty.Count<Hero>();
+            int companionsCount = Hero.MainHero.CompanionsInParty.Count();
 
             // Take(1) keeps at most one side each. If no agent matches, the fight starts with an
             // empty list.
-            List<Agent> players = Mission.Current.Agents.Where((Agent agent) => agent.IsHuman && agent.Character.IsHero && agent.IsPlayerControlled).Take(1).ToList<Agent>();
+            List<Agent> players = Mission.Current.Agents.Where((Agent agent) => agent.IsHuman && agent.Character.IsHero && agent.IsPlayerControlled).Take(1).ToList();
             // Matches by StringId, so the first agent sharing the recipient's id becomes the
             // opponent.
-            List<Agent> opponents = Mission.Current.Agents.Where((Agent agent) => (agent.IsHuman && agent.Character.StringId != null && agent.Character.StringId == recipientId)).Take(1).ToList<Agent>();
+            List<Agent> opponents = Mission.Current.Agents.Where((Agent agent) => (agent.IsHuman && agent.Character.StringId != null && agent.Character.StringId == recipientId)).Take(1).ToList();
             List<Agent> followers = (from a in Mission.Current.Agents.Where((Agent agent) => (agent.IsHuman && agent.IsHero && agent.GetComponent<CampaignAgentComponent>() != null && agent.GetComponent<CampaignAgentComponent>().AgentNavigator != null)).Select((Agent agent) => new
                                                                                                                                                                                                                                             {
                                                                                                                                                                                                                                                 agent = agent,
@@ -113,7 +113,6 @@ namespace SmallTalk
                 Mission.Current.NextCheckTimeEndMission = 0f;
                 Campaign.Current.GameMenuManager.SetNextMenu("settlement_player_unconscious");
             }
-            return;
         }
         private void EndFight()
         {
@@ -121,7 +120,7 @@ namespace SmallTalk
             Mission.Current.SetMissionMode(TaleWorlds.Core.MissionMode.StartUp, false);
         }
 
-        public void RemoveAllAccompanyingCharacters(TaleWorlds.CampaignSystem.Encounters.LocationEncounter locationEncounter)
+        public void RemoveAllAccompanyingCharacters(LocationEncounter locationEncounter)
         {
             // Copied first so that removing characters does not alter the collection being
             // enumerated.
